@@ -69,6 +69,7 @@ public class DailyGift
 
 	private void AddGift()
 	{
+		PlayerProfile.Instance.AddCoins(Singleton<GameConfig>.Instance.m_DailyGiftCoins);
 	}
 
 }

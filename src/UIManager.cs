@@ -159,6 +159,7 @@ public class UIManager : Singleton<UIManager>
 
     public void OnIngamePause()
     {
+        m_PauseMenu.SetAsPause();
         m_PauseMenu.gameObject.SetActive(true);
     }
 
@@ -170,7 +171,7 @@ public class UIManager : Singleton<UIManager>
             m_LevelSelect.gameObject.SetActive(true);
             // The pack to show is read back from GameManager's current group and pack before
             // ClearToBack runs.
-            m_LevelSelect.SetPackage(GameManager.instance.m_Group, GameManager.instance.m_Pack);
+            m_LevelSelect.SetPackage(GameManager.Instance.m_Group, GameManager.Instance.m_Pack);
             GameManager.Instance.ClearToBack();
             FadeOut(null);
         });
@@ -187,6 +188,7 @@ public class UIManager : Singleton<UIManager>
     }
     public void ShowSetting()
     {
+        m_SettingMenu.SetAsSetting();
         m_SettingMenu.gameObject.SetActive(true);
     }
     IEnumerator coLoopLevel()

@@ -82,11 +82,11 @@ public class UIPanelPause : MonoBehaviour
 
     public void Show()
     {
-
+        gameObject.SetActive(true);
     }
     public void Hide()
     {
-
+        gameObject.SetActive(false);
     }
     public void SetAsSetting()
     {

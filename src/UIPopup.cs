@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A panel that UIManager shows; the scene wires its buttons.
+/// </summary>
+public class UIPopup : MonoBehaviour
+{
+}
