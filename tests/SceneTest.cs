@@ -54,6 +54,11 @@ public abstract class SceneTest : IDisposable
         Assert.True(Host.Run(FormattableString.Invariant($"drag {from.x} {from.y} {to.x} {to.y}")));
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector2.Distance(new Vector2(expected.x, expected.y), new Vector2(actual.x, actual.y)) < 0.01f, expected + " " + actual);
+    }
+
     protected static Vector3 FirstCell(Block block)
     {
         return block.transform.GetChild(0).position;
