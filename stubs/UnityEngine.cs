@@ -137,7 +137,7 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
         public Quaternion rotation { get; set; } = Quaternion.identity;
-        public Transform parent { get { return m_Parent; } set { SetParent(value); } }
+        public Transform parent { get { return m_Parent; } }
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
         public Transform Find(string n) { return m_Children.FirstOrDefault(c => c.name == n); }
@@ -154,7 +154,8 @@ namespace UnityEngine
             return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
         }
 
-        public void SetParent(Transform p, bool worldPositionStays = true)
+        /// <summary>Keeps the world position and scale.</summary>
+        public void SetParent(Transform p)
         {
             Vector3 pos = position, scale = lossyScale;
             if (m_Parent != null) m_Parent.m_Children.Remove(this);
@@ -162,11 +163,8 @@ namespace UnityEngine
             m_Parent = p;
             if (p != null) p.m_Children.Add(this);
             else if (!gameObject.m_IsAsset) Engine.s_Roots.Add(gameObject);
-            if (worldPositionStays)
-            {
-                position = pos;
-                localScale = p == null ? scale : Divide(scale, p.lossyScale);
-            }
+            position = pos;
+            localScale = p == null ? scale : Divide(scale, p.lossyScale);
             Engine.Activate(gameObject);
         }
 
@@ -399,7 +397,7 @@ namespace UnityEngine
         {
             if (s_Prefabs.TryGetValue(path, out Object prefab)) return prefab;
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
-            return File.Exists(file) ? new TextAsset { text = File.ReadAllText(file), name = Path.GetFileName(path) } : null;
+            return File.Exists(file) ? new TextAsset { text = File.ReadAllText(file) } : null;
         }
 
         public static T Load<T>(string path) where T : Object
@@ -519,7 +517,6 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static float Distance(Vector2 a, Vector2 b) { return (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y)); }
-        public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ")"; }
     }
 
     public struct Vector3
@@ -533,7 +530,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-        public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")"; }
     }
 
     /// <summary>Keeps the Euler angles it was made from.</summary>
@@ -561,7 +557,6 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public Color color = Color.white;
-        public Sprite sprite;
     }
 
     public class AudioClip : Object { }

@@ -56,7 +56,7 @@ public abstract class SceneTest : IDisposable
 
     protected static void Near(Vector3 expected, Vector3 actual)
     {
-        Assert.True(Vector2.Distance(new Vector2(expected.x, expected.y), new Vector2(actual.x, actual.y)) < 0.01f, expected + " " + actual);
+        Assert.True(Vector2.Distance(new Vector2(expected.x, expected.y), new Vector2(actual.x, actual.y)) < 0.01f);
     }
 
     protected static Vector3 FirstCell(Block block)
