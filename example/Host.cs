@@ -88,7 +88,7 @@ public static class Host
             }
             if (buttons.Count > 0) sb.AppendLine(line);
         }
-        if (ui.m_Ingame.gameObject.activeSelf) Board(sb);
+        if (ui.m_Ingame.gameObject.activeSelf) PrintBoard(sb);
         return sb.ToString();
     }
 
@@ -113,7 +113,7 @@ public static class Host
     /// covers it, ## an obstacle; with each row's y and each column's x. Then each piece with the
     /// position of its first cell.
     /// </summary>
-    static void Board(StringBuilder sb)
+    static void PrintBoard(StringBuilder sb)
     {
         GameManager game = GameManager.Instance;
         Board board = game.m_Board;
