@@ -25,35 +25,26 @@ namespace UnityEngine
         public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        /// <summary>Clones the hierarchy of a GameObject (or of a component's GameObject) into the scene.</summary>
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        /// <summary>Clones the hierarchy of a GameObject into the scene.</summary>
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? ((Component)(object)original).gameObject;
-            var map = new Dictionary<Object, Object>();
-            GameObject copy = Engine.Clone(source, map, null);
+            GameObject copy = Engine.Clone(original, new Dictionary<Object, Object>(), null);
             Engine.s_Roots.Add(copy);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             Engine.Activate(copy);
-            return (T)map[original];
+            return copy;
         }
 
-        public static void Destroy(Object obj)
+        public static void Destroy(GameObject go)
         {
-            if (obj is GameObject go)
+            if (go.transform.m_Parent != null) go.transform.m_Parent.m_Children.Remove(go.transform);
+            go.transform.m_Parent = null;
+            Engine.s_Roots.Remove(go);
+            foreach (GameObject o in Engine.Walk(go, false))
             {
-                if (go.transform.m_Parent != null) go.transform.m_Parent.m_Children.Remove(go.transform);
-                go.transform.m_Parent = null;
-                Engine.s_Roots.Remove(go);
-                foreach (GameObject o in Engine.Walk(go, false)) {
-                    o.m_Destroyed = true;
-                    o.m_Components.ForEach(c => c.m_Destroyed = true);
-                }
-            }
-            else if (obj is Component c && !(c is Transform))
-            {
-                c.gameObject.m_Components.Remove(c);
-                c.m_Destroyed = true;
+                o.m_Destroyed = true;
+                o.m_Components.ForEach(c => c.m_Destroyed = true);
             }
         }
 
