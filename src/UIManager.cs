@@ -24,6 +24,7 @@ public class UIManager : Singleton<UIManager>
     public GameObject m_Mask;
     public GameObject m_LoadingObject;
     bool bAutoNext = false;
+    Coroutine m_LoopLevel;
     public RectTransform m_AnchorTop;
     public RectTransform m_AnchorMiddle;
     public RectTransform m_AnchorBottom;
@@ -39,10 +40,18 @@ public class UIManager : Singleton<UIManager>
     // Update is called once per frame
     void Update()
     {
-        // Space starts an endless loop of OnNextLevel every 0.2 seconds and nothing here stops it.
+        // Space starts a loop of OnNextLevel every 0.2 seconds, and stops it when pressed again.
         if(Input.GetKeyDown(KeyCode.Space))
         {
-            StartCoroutine(coLoopLevel());
+            bAutoNext = !bAutoNext;
+            if(bAutoNext)
+            {
+                m_LoopLevel = StartCoroutine(coLoopLevel());
+            }
+            else
+            {
+                StopCoroutine(m_LoopLevel);
+            }
         }
     }
     /// <summary>

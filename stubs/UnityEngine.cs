@@ -210,6 +210,8 @@ namespace UnityEngine
             return c;
         }
 
+        public void StopCoroutine(Coroutine routine) { routine.m_Done = true; }
+
         internal override Component CloneTo(GameObject go)
         {
             var b = (MonoBehaviour)base.CloneTo(go);
