@@ -35,7 +35,8 @@ public class EventManager : MonoBehaviour
     {
         UnityEvent thisEvent = null;
         // Creates the event on first subscription, so later triggers of that name reach this
-        // listener.
+        // listener. With no manager in the scene there is nothing to subscribe to.
+        if (!instance) return;
         if (instance.eventDictionary.TryGetValue(eventName, out thisEvent))
         {
             thisEvent.AddListener(listener);
