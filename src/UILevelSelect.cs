@@ -105,9 +105,9 @@ public class UILevelSelect : MonoBehaviour
                 m_Buttons[i].SetStatus(0);
             }
         }
-        // Scrolls to the page holding the next level, e.g. 45 completed gives page 2 and an x
-        // offset of -2160, assuming 1080-wide pages.
-        int page = completedLevels / 20;
+        // Scrolls to the page holding the next level (the last one once all are completed), e.g.
+        // 45 completed gives page 2 and an x offset of -2160, assuming 1080-wide pages.
+        int page = System.Math.Min(completedLevels, total_levels - 1) / 20;
         m_Content.anchoredPosition = new Vector2(-page * 1080, 0);
     }
     public void OnLevelClick(int level)
