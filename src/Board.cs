@@ -49,7 +49,7 @@ public class Board : MonoBehaviour {
 
 	private void Update()
 	{
-		if (m_Flag != null && old != m_Flag[0, 2])
+		if (m_Flag != null && m_Flag.GetLength(1) > 2 && old != m_Flag[0, 2])
 		{
 			old = m_Flag[0, 2];
 			Debug.Log("Value changed");
@@ -67,7 +67,7 @@ public class Board : MonoBehaviour {
                 if ((i + j) % 2 == 1) {
                     go.transform.rotation = Quaternion.Euler(0, 0, 180);
                 }
-
+                m_TileList.Add(go);
             }
         }
     }
