@@ -79,7 +79,7 @@ public class Block : MonoBehaviour {
         m_TileW = tilesize;
         // Row height of an equilateral triangle: sqrt(w*w*0.75), so a tile size of 1 gives about
         // 0.866.
-        m_TileH = (float)Mathf.Sqrt(m_TileW * m_TileW * 0.75f);
+        m_TileH = Mathf.Sqrt(m_TileW * m_TileW * 0.75f);
 
 		m_IsShadow = isShadow;
 

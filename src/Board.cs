@@ -109,7 +109,7 @@ public class Board : MonoBehaviour {
 		m_Width = w;
         // Uses the small tray size rather than m_TileSize.
         m_TileW = Singleton<GameConfig>.Instance.m_SmallSize;
-        m_TileH = (float)Mathf.Sqrt(m_TileW * m_TileW * 0.75f);
+        m_TileH = Mathf.Sqrt(m_TileW * m_TileW * 0.75f);
     }
 
 	public void SetSize(int height, int width) {
@@ -194,7 +194,7 @@ public class Board : MonoBehaviour {
         // Tile size is set after trimming, so that CalculateTopLeftPos centres only the trimmed
         // extent.
         m_TileW = Singleton<GameConfig>.Instance.m_BoardSize;
-        m_TileH = (float)Mathf.Sqrt(m_TileW * m_TileW * 0.75f);
+        m_TileH = Mathf.Sqrt(m_TileW * m_TileW * 0.75f);
 
         CalculateTopLeftPos();
 
