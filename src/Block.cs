@@ -134,13 +134,9 @@ public class Block : MonoBehaviour {
     }
 
     private Vector3 GetTilePositionFromBoardPosition(int x, int y) {
-        Vector3 pos = new Vector3();
-
         // Columns advance by half a width because neighbouring triangles interlock, while rows
         // advance by a full height.
-        pos = m_TopLeftPos + new Vector3(m_TileW / 2 + y * m_TileW / 2, -(m_TileH / 2 + x * m_TileH), 0);
-
-        return pos;
+        return m_TopLeftPos + new Vector3(m_TileW / 2 + y * m_TileW / 2, -(m_TileH / 2 + x * m_TileH), 0);
     }
 
     private bool GetBoardPositionByWorldPosition(Vector3 p, ref int x, ref int y) {

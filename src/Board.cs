@@ -73,11 +73,7 @@ public class Board : MonoBehaviour {
     }
 
     public Vector3 GetTilePositionFromBoardPosition(int x, int y, float forceZ = 0.0f) {
-        Vector3 pos = new Vector3();
-
-        pos = m_TopLeftPos + new Vector3(m_TileW / 2 + y * m_TileW / 2, -(m_TileH / 2 + x * m_TileH), forceZ);
-
-        return pos;
+        return m_TopLeftPos + new Vector3(m_TileW / 2 + y * m_TileW / 2, -(m_TileH / 2 + x * m_TileH), forceZ);
     }
 
     private bool GetBoardPositionByWorldPosition(Vector3 p, ref int x, ref int y)
