@@ -157,15 +157,14 @@ public class Block : MonoBehaviour {
 		// Moves the origin left by half the span and up by the full height. Width 3 and size 1
 		// give x - 1.0 and y + 3*0.866.
 		m_TopLeftPos = m_CenterPos - new Vector3((m_Width + 1) / 2f * m_TileW / 2 , -m_Height * m_TileH);
-		bool empty = false;
+		bool hasContent = false;
 		for (int i = 0; i < m_Height; i++) {
 			if (m_Map[i, 0] != 0) {
-				empty = true;
+				hasContent = true;
 			}
 		}
-		// The flag is named "empty" but it is true when column 0 has a cell; when column 0 is
-		// blank, the origin shifts a further quarter width.
-		if (!empty) {
+		// When column 0 is blank, the origin shifts a further quarter width.
+		if (!hasContent) {
 			m_TopLeftPos.x -= m_TileW / 4;
 		}
 		// The delta is kept so that GetTopLeftPos still tracks the piece after the transform

@@ -130,14 +130,14 @@ public class Board : MonoBehaviour {
     public void InitBoard(int width, int height, List<int> board) {
         // Boards whose first row has no playable cells are raised by half a board tile.
         Vector3 defaultPos = (Singleton<GameManager>.Instance.m_AnchorTop.transform.position + Singleton<GameManager>.Instance.m_AnchorMid.transform.position) / 2;
-        bool hinder = false;
+        bool firstRowHasContent = false;
         for (int j = 0; j < width; j++) {
             if (board[j] != 0) {
-                hinder = true;
+                firstRowHasContent = true;
                 break;
             }
         }
-        if (!hinder) {
+        if (!firstRowHasContent) {
             defaultPos += new Vector3(0, Singleton<GameConfig>.Instance.m_BoardSize / 2, 0);
         }
         SetCenterPos(defaultPos);
@@ -157,14 +157,14 @@ public class Board : MonoBehaviour {
 		// Trims trailing rows that are all 0, then trailing columns; obstacle cells (-1) count as
 		// content. The arrays keep their full size.
 		for (int i = m_Height - 1; i >= 0; i--) {
-			bool empty = false;
+			bool hasContent = false;
 			for (int j = 0; j < m_Width; j++) {
 				if (m_Map[i, j] != 0) {
-					empty = true;
+					hasContent = true;
 					break;
 				}
 			}
-			if (!empty) {
+			if (!hasContent) {
 				m_Height--;
 			} else {
 				break;
@@ -172,14 +172,14 @@ public class Board : MonoBehaviour {
 		}
 
 		for (int j = m_Width - 1; j >= 0; j--) {
-			bool empty = false;
+			bool hasContent = false;
 			for (int i = 0; i < m_Height; i++) {
 				if (m_Map [i, j] != 0) {
-					empty = true;
+					hasContent = true;
 					break;
 				}
 			}
-			if (!empty) {
+			if (!hasContent) {
 				m_Width--;
 			} else {
 				break;
@@ -408,18 +408,17 @@ public class Board : MonoBehaviour {
 	public void CalculateOffsetToCenter() {
 
 		float offset_x = 0.0f;
-		// The flag named "empty" means the column has coverage. Blank columns on the right add
-		// half a width each, blank columns on the left subtract, and the sum is halved to centre
-		// the result.
+		// Blank columns on the right add half a width each, blank columns on the left subtract,
+		// and the sum is halved to centre the result.
 		for (int j = m_Width - 1; j >= 0; j--) {
-			bool empty = false;
+			bool hasContent = false;
 			for (int i = 0; i < m_Height; i++) {
 				if (m_Flag[i, j]) {
-					empty = true;
+					hasContent = true;
 					break;
 				}
 			}
-			if (!empty) {
+			if (!hasContent) {
 				offset_x += m_TileW / 2;
 			} else {
 				break;
@@ -427,14 +426,14 @@ public class Board : MonoBehaviour {
 		}
 
 		for (int j = 0; j < m_Width; j++) {
-			bool empty = false;
+			bool hasContent = false;
 			for (int i = 0; i < m_Height; i++) {
 				if (m_Flag[i, j]) {
-					empty = true;
+					hasContent = true;
 					break;
 				}
 			}
-			if (!empty) {
+			if (!hasContent) {
 				offset_x -= m_TileW / 2;
 			} else {
 				break;
@@ -445,14 +444,14 @@ public class Board : MonoBehaviour {
 		float offset_y = 0.0f;
 		// Only blank rows at the top are counted; blank rows at the bottom are ignored.
 		for (int i = 0; i < m_Height; i++) {
-			bool empty = false;
+			bool hasContent = false;
 			for (int j = 0; j < m_Width; j++) {
 				if (m_Flag[i, j]) {
-					empty = true;
+					hasContent = true;
 					break;
 				}
 			}
-			if (!empty) {
+			if (!hasContent) {
 				offset_y += m_TileH;
 			} else {
 				break;
@@ -465,14 +464,14 @@ public class Board : MonoBehaviour {
 
 	public int GetNeededHeight() {
 		for (int i = 0; i < m_Height; i++) {
-			bool empty = false;
+			bool hasContent = false;
 			for (int j = 0; j < m_Width; j++) {
 				if (m_Flag [i, j]) {
-					empty = true;
+					hasContent = true;
 					break;
 				}
 			}
-			if (!empty) {
+			if (!hasContent) {
 				continue;
 			}
 			// The height counts from the first covered row down to the last board row.
@@ -486,14 +485,14 @@ public class Board : MonoBehaviour {
 		int min_j = width - 1;
 		int max_j = 0;
 		for (int j = 0; j < m_Width; j++) {
-			bool empty = false;
+			bool hasContent = false;
 			for (int i = 0; i < m_Height; i++) {
 				if (m_Flag [i, j]) {
-					empty = true;
+					hasContent = true;
 					break;
 				}
 			}
-			if (!empty) {
+			if (!hasContent) {
 				continue;
 			}
 			min_j = (min_j > j) ? j : min_j;
